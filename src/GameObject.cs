@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -6,7 +7,7 @@ namespace RubiksCube
     /// <summary>
     /// Base class for any game object that is visible in the game.
     /// </summary>
-    public abstract class GameObject
+    public abstract partial class GameObject
     {
         /// <summary>
         /// 3D model to use during rendering.
@@ -16,6 +17,7 @@ namespace RubiksCube
         /// <summary>
         /// <p>Texture to assign to the model.</p>
         /// </summary>
+        [XmlIgnore]
         public Texture2D texture;
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Xml.Serialization;
 
 using Microsoft.Xna.Framework;
@@ -65,6 +66,7 @@ namespace RubiksCube
         public TheGame()
         {
             graphics = new GraphicsDeviceManager(this);
+            graphics.PreparingDeviceSettings += new EventHandler<PreparingDeviceSettingsEventArgs>(graphics_PreparingDeviceSettings);
             // Tried before multisampling is set, and ApplyChanges runs inside InitGraphicsMode.
             InitVideo();
             graphics.PreferMultiSampling = true;
