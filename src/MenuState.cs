@@ -143,7 +143,8 @@ namespace RubiksCube
 
         private void mainOptionsDlg_ClosedEvent(Dialog.UserAction action)
         {
-            string name = mainOptionsDlg.Options[mainOptionsDlg.Selected].Name;
+            // A cancel acts on no option.
+            string name = action == Dialog.UserAction.Cancel ? null : mainOptionsDlg.Options[mainOptionsDlg.Selected].Name;
 
             if (name == MainOptions.StartOption)
             {

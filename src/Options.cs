@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using System;
+using System.Collections.Specialized;
 
 namespace RubiksCube
 {
@@ -149,6 +150,60 @@ namespace RubiksCube
                 str = string.Format("{0}:{1}", name, this.value);
             }
             return str;
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// An ordered set of options, looked up by name or by position; a menu shows them in the
+    /// order they were added.
+    /// </summary>
+    public class Options
+    {
+        #region Member Data
+
+        /// <summary>
+        /// Option by name, in the order the options were added.
+        /// </summary>
+        protected readonly OrderedDictionary options = new OrderedDictionary();
+
+        #endregion
+
+        #region Properties
+
+        public Option this[string name]
+        {
+            get
+            {
+                return (Option)this.options[name];
+            }
+        }
+
+        public Option this[int index]
+        {
+            get
+            {
+                return (Option)this.options[index];
+            }
+        }
+
+        public int Count
+        {
+            get
+            {
+                return this.options.Count;
+            }
+        }
+
+        #endregion
+
+        #region Options.Switch Enumeration
+
+        public enum Switch
+        {
+            On,
+            Off
         }
 
         #endregion
