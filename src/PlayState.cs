@@ -1102,6 +1102,7 @@ namespace RubiksCube
                 if (false == gameOptiosnDlg.IsActive && false == controlsDlg.IsActive)
                 {
                     ProcessXBoxInputs();
+                    ProcessPCInputs();
                 }
 
                 // A whole-cube flip only advances while no slice rotation is running, and a slice
