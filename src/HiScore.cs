@@ -29,12 +29,16 @@ namespace RubiksCube
 				if (obj is Entry)
 				{
 					long compareTicks = ((Entry)obj).ticks;
-					// A recorded time sorts ahead of an unused slot with zero ticks, so empty
-					// slots stay at the end after sorting.
+					// A recorded time sorts ahead of an unused slot with zero ticks, whichever
+					// is compared first, so empty slots stay at the end after sorting.
 					if (this.ticks > 0 && compareTicks == 0) 
 					{
 						result = -1;
 					} 
+					else if (this.ticks == 0 && compareTicks > 0)
+					{
+						result = 1;
+					}
 					else 
 					{
 						result = ticks.CompareTo(compareTicks);
