@@ -327,6 +327,10 @@ namespace RubiksCube
 
         void gameOptiosnDlg_ClosedEvent(Dialog.UserAction action)
         {
+            // The press that closed the menu must not count again in play, where B and Start
+            // would open it at once.
+            this.previousKeyboardState = Keyboard.GetState();
+            this.previousGamePadState = GamePad.GetState(BaseState.controllingPlayer);
             string selected = gameOptiosnDlg.Options[gameOptiosnDlg.Selected].Name;
             if (action == Dialog.UserAction.Selected)
             {
