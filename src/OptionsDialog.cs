@@ -127,8 +127,9 @@ namespace RubiksCube
                     {
                         color = i == this.selected ? Color.DarkGray : Color.Gray;
                     }
-                    this.spriteBatch.DrawString(this.font, option.ToString(), location, color);
-                    location.Y += this.font.MeasureString(option.ToString()).Y;
+                    string text = option.ToString();
+                    this.spriteBatch.DrawString(this.font, text, location, color);
+                    location.Y += this.font.MeasureString(text).Y;
                 }
             }
             this.spriteBatch.End();

@@ -51,7 +51,7 @@ namespace RubiksCube.Tests
             Driver.Press(game, "Keys.D3");
             Driver.Press(game, "Keys.Up");
             Assert.Equal("\"Moves 0002\" Black", Driver.Panel("Moves"));
-            Assert.Equal(new Rotation.Type[] { Rotation.Type.Up }, new Rotation.Type[] { Driver.Field<Rotation>(play, "currentRotation").type });
+            Assert.Equal(Rotation.Type.Up, Driver.Field<Rotation>(play, "currentRotation").type);
             Driver.Press(game, "DPadLeft");
             Driver.Press(game, "Keys.W");
             Assert.Equal("\"Moves 0002\" Black", Driver.Panel("Moves"));
