@@ -21,9 +21,9 @@ namespace RubiksCube.Tests
     {
         static Driver()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "RubiksCube.Tests");
-            Directory.CreateDirectory(folder);
-            Directory.SetCurrentDirectory(folder);
+            DirectoryInfo folder = Directory.CreateTempSubdirectory("RubiksCube.Tests-");
+            Directory.SetCurrentDirectory(folder.FullName);
+            AppDomain.CurrentDomain.ProcessExit += delegate { folder.Delete(true); };
         }
 
         /// <summary>

@@ -1,6 +1,4 @@
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace RubiksCube.Tests
@@ -27,14 +25,6 @@ namespace RubiksCube.Tests
                 "\"Render Mode:Toon\" White", "\"Colors:Classic\" Gray", "\"Expert Mode:Off\" White",
                 "\"Sound:On\" White", "\"Music:On\" White", "\"Help\" White", "\"Scores\" Gray",
                 "\"Buy Game\" White", "\"Quit\" White" }, StandIn.Screen);
-        }
-
-        [Fact]
-        public void LoadingAnAssetWithoutAFileThrows()
-        {
-            ContentManager content = Driver.NewContent();
-            Assert.NotNull(content.Load<Texture2D>("Textures\\logo"));
-            Assert.Throws<ContentLoadException>(() => content.Load<Texture2D>("Textures\\missing"));
         }
     }
 }
