@@ -249,6 +249,7 @@ namespace RubiksCube
             else
             {
                 HiScore.Instance = new HiScore(HiScore.MaxEntries);
+                score = HiScore.Instance;
             }
 
             return score;
@@ -287,6 +288,7 @@ namespace RubiksCube
             else
             {
                 Awards.Instance = new Awards(Awards.MaxAwards);
+                awards = Awards.Instance;
             }
 
             return awards;
@@ -314,6 +316,7 @@ namespace RubiksCube
             else
             {
                 GameSave.Instance = new GameSave();
+                save = GameSave.Instance;
             }
 
             return save;

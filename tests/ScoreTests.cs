@@ -60,5 +60,19 @@ namespace RubiksCube.Tests
             Assert.Same(slow, table.entries[1]);
             Assert.All(table.entries.Skip(2), entry => Assert.Equal(0, entry.moves));
         }
+
+        [Fact]
+        public void LoadingWithNoSavedFileGivesTheEmptyDefaultItMakesCurrent()
+        {
+            Driver.NewGame(true).Tick();
+            HiScore.Entry entry = new HiScore.Entry() { ticks = 300, moves = 3 };
+            HiScore.Instance.SetScore(ref entry);
+            Awards.Instance.Apply(TimeSpan.FromMinutes(1), MainOptions.Difficulty.Easy);
+            GameSave.Instance = new GameSave(300, 3, MainOptions.Difficulty.Easy, new RubiksCube(Driver.NewContent()));
+
+            Assert.Equal(0, StorageProxy.LoadScore(BaseState.PlayerTagName).entries[0].moves);
+            Assert.False(StorageProxy.LoadAwards(BaseState.PlayerTagName).awards[0].Awarded);
+            Assert.True(StorageProxy.LoadGame(BaseState.PlayerTagName).IsEmpty);
+        }
     }
 }
