@@ -220,8 +220,7 @@ namespace RubiksCube {
 			get {
 				CameraLocation cameraIs = CameraLocation.Front;
 				// The 45-degree boundaries are checked in order. Exactly 225 and 315 count as
-				// Right, and 45 and 135 count as Left. Angles of 360 or more match no range and
-				// stay Front.
+				// Right, and 45 and 135 count as Left.
 				if( ( cameraYAngle >= 225f ) && ( cameraYAngle <= 315f ) ) {
 					cameraIs = CameraLocation.Right;
 				}
@@ -261,8 +260,9 @@ namespace RubiksCube {
 		/// Wraps negative camera pan angles into the positive range
 		/// </summary>
 		private void NormalizeCameraAngle() {
-			// Only one wrap is done, so an angle such as -30 becomes 330. An angle below -360
-			// stays negative, and pans that only ever grow are never brought back below 360.
+			// The remainder brings any angle inside ±360, so 400 becomes 40; a negative one such
+			// as -30 then becomes 330.
+			cameraYAngle = cameraYAngle % 360f;
 			if( cameraYAngle < 0 ) {
 				cameraYAngle = 360 + cameraYAngle;
 			}

@@ -91,7 +91,7 @@ namespace RubiksCube.Tests
                 { 135.1f, Camera.CameraLocation.Front }, { 224.9f, Camera.CameraLocation.Front },
                 { 225f, Camera.CameraLocation.Right }, { 315f, Camera.CameraLocation.Right },
                 { 315.1f, Camera.CameraLocation.Back }, { -30f, Camera.CameraLocation.Back },
-                { 360f, Camera.CameraLocation.Front }
+                { 360f, Camera.CameraLocation.Back }
             };
             foreach (KeyValuePair<float, Camera.CameraLocation> location in locations)
             {
