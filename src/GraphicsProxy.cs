@@ -179,22 +179,32 @@ namespace RubiksCube
             rs.AlphaTestEnable = false;
             rs.DepthBufferEnable = true;
 
-            // With edge detection on, the normal/depth pass draws first and the shaded pass then
-            // draws over it in the same target.
+            // With edge detection on, the normal/depth pass draws into its own target, which the
+            // edge detector samples, and the shaded pass then draws into the scene target.
             if (Settings.EnableEdgeDetect)
+            {
+                device.SetRenderTarget(0, normalDepthRenderTarget);
                 DrawGameObject(obj, world, view, projection, "NormalDepth");
+                device.SetRenderTarget(0, sceneRenderTarget);
+            }
 
             string effectTechniqueName = Settings.EnableToonShading ? "Toon" : "Lambert";
             DrawGameObject(obj, world, view, projection, effectTechniqueName);
         }
 
         /// <summary>
-        /// Starts the NPR frame. Scene drawing goes into sceneRenderTarget only when edge detection
-        /// is on; otherwise it goes straight to the back buffer.
+        /// Starts the NPR frame. Scene drawing goes into sceneRenderTarget when edge detection or
+        /// sketch is on, since the post-process reads it; otherwise it goes straight to the back
+        /// buffer.
         /// </summary>
         public static void BeginNRR()
         {
             if (Settings.EnableEdgeDetect)
+            {
+                device.SetRenderTarget(0, normalDepthRenderTarget);
+                device.Clear(Color.Black);
+            }
+            if (Settings.EnableEdgeDetect || Settings.EnableSketch)
             {
                 device.SetRenderTarget(0, sceneRenderTarget);
                 device.Clear(Color.Black);
@@ -203,8 +213,6 @@ namespace RubiksCube
 
         public static void EndNRR()
         {
-            // Sketch alone also reads sceneRenderTarget in ApplyPostprocess, even though BeginNRR
-            // redirected output only for edge detection.
             if (Settings.EnableEdgeDetect || Settings.EnableSketch)
             {
                 // The target must be unbound before its texture can be sampled in the post-process
@@ -253,9 +261,7 @@ namespace RubiksCube
 
                 eps["ScreenResolution"].SetValue(screenResolution);
 
-                // The normal/depth sampler is fed from the scene target, the same texture drawn
-                // below.
-                Texture2D normalDepth = sceneRenderTarget.GetTexture();
+                Texture2D normalDepth = normalDepthRenderTarget.GetTexture();
                 eps["NormalDepthTexture"].SetValue(normalDepth);
 
                 if(Settings.EnableSketch)
@@ -281,10 +287,10 @@ namespace RubiksCube
 
             // SpriteBlendMode.None copies the processed image over the back buffer with no
             // blending.
-            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
             postprocessEffect.Begin();
-            // The effect pass begins inside the sprite batch, so the pixel shader replaces
-            // SpriteBatch's own shader for the full-screen draw.
+            // The immediate sprite batch sets its own shader at Begin, so the effect pass that
+            // begins after it replaces that pixel shader for the full-screen draw.
             postprocessEffect.CurrentTechnique.Passes[0].Begin();
             spriteBatch.Draw(sceneRenderTarget.GetTexture(), Vector2.Zero, Color.White);
             spriteBatch.End();
