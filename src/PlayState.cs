@@ -350,7 +350,7 @@ namespace RubiksCube
             }
             else
             {
-                this.controlsDlg.Hide();
+                this.gameOptiosnDlg.Hide();
             }
         }
 
