@@ -131,6 +131,7 @@ namespace RubiksCube
 				else if (e.ticks > tmp)
 				{
 					index = i;
+					tmp = e.ticks;
 				}
 				
 				i++;

@@ -19,9 +19,9 @@ namespace RubiksCube {
 			if( chainCount > 0 ) {
 				baseRotation = GetRandomRotation();
 				Rotation prevRotation = baseRotation;
-				// The loop runs chainCount times after the first rotation, so the chain holds
-				// chainCount + 1 rotations. For example, a count of 3 gives 4 turns.
-				for( int i = 0; i < chainCount; i++ ) {
+				// The loop adds chainCount - 1 rotations after the first one, so the chain holds
+				// chainCount rotations. For example, a count of 3 gives 3 turns.
+				for( int i = 1; i < chainCount; i++ ) {
 					Rotation nextRotation = GetRandomRotation();
 					// A new pick is drawn again whenever it is the opposite of the previous turn,
 					// so no step simply undoes the one before it.
@@ -40,11 +40,11 @@ namespace RubiksCube {
 		/// </summary>
 		private static Rotation GetRandomRotation() {
 			List<Rotation.Type> types = Util.GetValues<Rotation.Type>();
-			// Random.Next(n) returns 0..n-1, so the last value of Rotation.Type is never picked.
-			// In the same way, a layer index of Cubes - 1 is never picked.
-			int firstDigit = Random.Next( types.Count - 1 );
+			// Random.Next(n) returns 0..n-1, so every value of Rotation.Type and every layer index
+			// can be picked.
+			int firstDigit = Random.Next( types.Count );
 			Rotation.Type type = types[firstDigit];
-			firstDigit = Random.Next( RubiksCube.Cubes - 1 );
+			firstDigit = Random.Next( RubiksCube.Cubes );
 			Rotation rotation = new Rotation( type, firstDigit );
 			return rotation;
 		}

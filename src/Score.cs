@@ -95,9 +95,8 @@ namespace RubiksCube
                 return;
             }
 
-            // Passes up to 5:59 because only whole minutes are compared. For example, 5:30 passes
-            // because Minutes is 5.
-            if (gameTime.Minutes <= RocketSpeed && gameTime.Hours == 0)
+            // Passes up to 5:00 exactly. For example, 5:30 does not pass.
+            if (gameTime.TotalMinutes <= RocketSpeed)
             {
                 TryAward(3, raw);
             }

@@ -30,7 +30,7 @@ namespace RubiksCube.Tests
             {
                 turns++;
             }
-            Assert.Equal((int)MainOptions.Difficulty.Easy + 1, turns);
+            Assert.Equal((int)MainOptions.Difficulty.Easy, turns);
 
             Driver.Run(game, 10);
             Thread.Sleep(30);

@@ -21,7 +21,7 @@ namespace RubiksCube.Tests
             Assert.Equal(new string[] { "Camper" }, Earned(MainOptions.Difficulty.Easy, slow));
             Assert.Equal(new string[] { "Camper", "Know-How" }, Earned(MainOptions.Difficulty.Medium, TimeSpan.FromSeconds(1)));
             Assert.Equal(new string[] { "Camper", "Know-How", "Cubix' Brain" }, Earned(MainOptions.Difficulty.Hard, slow));
-            Assert.Equal(4, Earned(MainOptions.Difficulty.Hard, TimeSpan.FromMinutes(5.5)).Length);
+            Assert.Equal(3, Earned(MainOptions.Difficulty.Hard, TimeSpan.FromMinutes(5.5)).Length);
             Assert.Equal(5, Earned(MainOptions.Difficulty.Hard, TimeSpan.FromSeconds(7)).Length);
 
             Awards awards = new Awards(Awards.MaxAwards);
