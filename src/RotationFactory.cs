@@ -40,11 +40,12 @@ namespace RubiksCube {
 		/// </summary>
 		private static Rotation GetRandomRotation() {
 			List<Rotation.Type> types = Util.GetValues<Rotation.Type>();
-			// Random.Next(n) returns 0..n-1, so every value of Rotation.Type and every layer index
-			// can be picked.
+			// Random.Next(n) returns 0..n-1, so every value of Rotation.Type can be picked, but a
+			// layer index of Cubes - 1 is not: with the other two layers it turns the whole cube,
+			// which Solved can't tell from no turn, so it adds nothing to a scramble.
 			int firstDigit = Random.Next( types.Count );
 			Rotation.Type type = types[firstDigit];
-			firstDigit = Random.Next( RubiksCube.Cubes );
+			firstDigit = Random.Next( RubiksCube.Cubes - 1 );
 			Rotation rotation = new Rotation( type, firstDigit );
 			return rotation;
 		}

@@ -36,6 +36,15 @@ namespace RubiksCube.Tests
             Thread.Sleep(30);
             game.Tick();
             Assert.NotEqual("\"Time 00:00:00:00\" Black", Driver.Panel("Time"));
+
+            for (int i = 0; i < 600; i++)
+            {
+                Driver.Press(game, "Start");
+                Driver.Choose(game, "Exit to Main");
+                Driver.ToPlay(game);
+                RubiksCube cube = Driver.Field<RubiksCube>(Driver.State(game), "rubiksCube");
+                Assert.False(cube.stickerSides.Values.All(side => side.IsUniform), "started solved");
+            }
         }
 
         [Fact]
