@@ -58,14 +58,14 @@ namespace RubiksCube
 			public override string ToString() 
 			{
 				// Padding used to draw a blank row for an unused slot.
-				string secret = "                      ";
+				string padding = "                      ";
 
 				string s;
 
 				// Zero moves marks a slot that has never held a score.
 				if (moves == 0) 
 				{
-					s = string.Format("-{0}-{0}-{0}-", secret);
+					s = string.Format("-{0}-{0}-{0}-", padding);
 				} 
 				else 
 				{

@@ -78,7 +78,7 @@ namespace RubiksCube
         /// </summary>
         private volatile int songIndex = 0;
 
-        OptionsDialog gameOptiosnDlg = null;
+        OptionsDialog gameOptionsDlg = null;
         BasicDialog controlsDlg = null;
         AwardsDialog awardsDlg = null;
         bool theEnd = false;
@@ -225,9 +225,9 @@ namespace RubiksCube
         {
             this.theEnd = false;
 
-            this.gameOptiosnDlg = new OptionsDialog(new GameOptions(), graphics, "gamemenu");
-            this.gameOptiosnDlg.Load(this.content);
-            this.gameOptiosnDlg.ClosedEvent += new Dialog.Closed(gameOptiosnDlg_ClosedEvent);
+            this.gameOptionsDlg = new OptionsDialog(new GameOptions(), graphics, "gamemenu");
+            this.gameOptionsDlg.Load(this.content);
+            this.gameOptionsDlg.ClosedEvent += new Dialog.Closed(gameOptionsDlg_ClosedEvent);
 
 
             this.controlsDlg = new BasicDialog(
@@ -322,35 +322,35 @@ namespace RubiksCube
         void controlsDlg_ClosedEvent(Dialog.UserAction action)
         {
             this.controlsDlg.Hide();
-            this.gameOptiosnDlg.Show();
+            this.gameOptionsDlg.Show();
         }
 
-        void gameOptiosnDlg_ClosedEvent(Dialog.UserAction action)
+        void gameOptionsDlg_ClosedEvent(Dialog.UserAction action)
         {
             // The press that closed the menu must not count again in play, where B and Start
             // would open it at once.
             this.previousKeyboardState = Keyboard.GetState();
             this.previousGamePadState = GamePad.GetState(BaseState.controllingPlayer);
-            string selected = gameOptiosnDlg.Options[gameOptiosnDlg.Selected].Name;
+            string selected = gameOptionsDlg.Options[gameOptionsDlg.Selected].Name;
             if (action == Dialog.UserAction.Selected)
             {
-                if (selected == "Exit to Main")
+                if (selected == GameOptions.LeaveOption)
                 {
                     this.complete = true;
                 }
-                else if (selected == "Resume")
+                else if (selected == GameOptions.ResumeOption)
                 {
-                    this.gameOptiosnDlg.Hide();
+                    this.gameOptionsDlg.Hide();
                 }
                 else if (selected == MainOptions.HelpOption)
                 {
-                    this.gameOptiosnDlg.Hide();
+                    this.gameOptionsDlg.Hide();
                     this.controlsDlg.Show();
                 }
             }
             else
             {
-                this.gameOptiosnDlg.Hide();
+                this.gameOptionsDlg.Hide();
             }
         }
 
@@ -826,13 +826,13 @@ namespace RubiksCube
             }
             else if (Util.SinglePress(Keys.Escape, keyboardState, this.previousKeyboardState))
             {
-                if (this.gameOptiosnDlg.IsActive)
+                if (this.gameOptionsDlg.IsActive)
                 {
-                    this.gameOptiosnDlg.Hide();
+                    this.gameOptionsDlg.Hide();
                 }
                 else
                 {
-                    this.gameOptiosnDlg.Show();
+                    this.gameOptionsDlg.Show();
                 }
             }
 
@@ -1065,7 +1065,7 @@ namespace RubiksCube
             if (Util.SinglePress(Buttons.Start, gamePadState, this.previousGamePadState) ||
                 Util.SinglePress(Buttons.B, gamePadState, this.previousGamePadState))
             {
-                this.gameOptiosnDlg.Show();
+                this.gameOptionsDlg.Show();
             }
 
             this.previousGamePadState = gamePadState;
@@ -1073,12 +1073,12 @@ namespace RubiksCube
 
         public override void Update(GameTime gameTime)
         {
-            this.IsSuspended = this.gameOptiosnDlg.IsActive ||
+            this.IsSuspended = this.gameOptionsDlg.IsActive ||
                 this.controlsDlg.IsActive || this.awardsDlg.IsActive;
 
-            if (this.gameOptiosnDlg.IsActive)
+            if (this.gameOptionsDlg.IsActive)
             {
-                this.gameOptiosnDlg.Update(gameTime);
+                this.gameOptionsDlg.Update(gameTime);
             }
             else if (this.controlsDlg.IsActive)
             {
@@ -1103,7 +1103,7 @@ namespace RubiksCube
             // uniform, each frame goes to the closing fly-around instead.
             if (false == this.Solved)
             {
-                if (false == gameOptiosnDlg.IsActive && false == controlsDlg.IsActive)
+                if (false == gameOptionsDlg.IsActive && false == controlsDlg.IsActive)
                 {
                     ProcessXBoxInputs();
                     ProcessPCInputs();
@@ -1246,9 +1246,9 @@ namespace RubiksCube
                 DrawAwards();
             }
 
-            if (this.gameOptiosnDlg.IsActive)
+            if (this.gameOptionsDlg.IsActive)
             {
-                this.gameOptiosnDlg.Draw();
+                this.gameOptionsDlg.Draw();
             }
             else if (this.controlsDlg.IsActive)
             {

@@ -75,14 +75,14 @@ namespace RubiksCube
         {
             get
             {
-                bool a = !this.CanRotate;
+                bool complete = !this.CanRotate;
                 if (this.Chained)
                 {
                     // The null test is redundant here, since Chained already guarantees next is
                     // set.
-                    a = a && (this.next == null || this.next.IsComplete);
+                    complete = complete && (this.next == null || this.next.IsComplete);
                 }
-                return a;
+                return complete;
             }
         }
 

@@ -43,10 +43,10 @@ namespace RubiksCube {
 			// Random.Next(n) returns 0..n-1, so every value of Rotation.Type can be picked, but a
 			// layer index of Cubes - 1 is not: with the other two layers it turns the whole cube,
 			// which Solved can't tell from no turn, so it adds nothing to a scramble.
-			int firstDigit = Random.Next( types.Count );
-			Rotation.Type type = types[firstDigit];
-			firstDigit = Random.Next( RubiksCube.Cubes - 1 );
-			Rotation rotation = new Rotation( type, firstDigit );
+			int index = Random.Next( types.Count );
+			Rotation.Type type = types[index];
+			index = Random.Next( RubiksCube.Cubes - 1 );
+			Rotation rotation = new Rotation( type, index );
 			return rotation;
 		}
 
