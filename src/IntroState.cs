@@ -242,7 +242,7 @@ namespace RubiksCube {
 			position = new Vector2( graphics.GraphicsDevice.Viewport.Width / 2 - width / 2f, graphics.GraphicsDevice.Viewport.Height / 2 - height / 2f );
 			// The destination is placed at the texture centre because the rotation origin is the
 			// centre. This keeps the rays centred on the screen as they spin.
-			Rectangle dest = new Rectangle( ( int )( position4.X + rays.Width / 2 ), ( int )( position4.Y + rays.Height / 2 ), rays.Width, ( int )rays.Height );
+			Rectangle dest = new Rectangle( ( int )( position4.X + rays.Width / 2 ), ( int )( position4.Y + rays.Height / 2 ), rays.Width, rays.Height );
 			byte alpha = Convert.ToByte( 150 );
 			if( ( MainOptions.Render )MainOptions.Instance[MainOptions.RenderModeOption].Value == MainOptions.Render.HighRes ) {
 				// The rays turn the opposite way to the glow, at the same rate.
