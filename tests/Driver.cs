@@ -82,11 +82,16 @@ namespace RubiksCube.Tests
         }
 
         /// <summary>
-        /// From the main menu to the play screen, the scramble done.
+        /// From the main menu to the play screen, the scramble done. The test chain takes the
+        /// random scramble's place before its first turn, so no test's turns can solve the cube.
         /// </summary>
         public static void ToPlay(TheGame game)
         {
-            Choose(game, MainOptions.StartOption);
+            MoveTo(game, MainOptions.StartOption);
+            Run(game, StandIn.Hold("A"));
+            typeof(PlayState).GetField("currentRotation", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(State(game), RotationFactory.GetTestChain());
+            StandIn.Hold(string.Empty);
             Run(game, 20);
         }
 

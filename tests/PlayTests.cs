@@ -41,7 +41,8 @@ namespace RubiksCube.Tests
             {
                 Driver.Press(game, "Start");
                 Driver.Choose(game, "Exit to Main");
-                Driver.ToPlay(game);
+                Driver.Choose(game, "Start Game");
+                Driver.Run(game, 20);
                 RubiksCube cube = Driver.Field<RubiksCube>(Driver.State(game), "rubiksCube");
                 Assert.False(cube.stickerSides.Values.All(side => side.IsUniform), "started solved");
             }

@@ -50,9 +50,7 @@ namespace RubiksCube.Tests
             Assert.Contains("(sound) select2", StandIn.Played);
             Driver.Choose(game, "Sound");
             StandIn.Played.Clear();
-            Driver.MoveTo(game, "Start Game");
-            Driver.Press(game, "A");
-            Driver.Run(game, 10);
+            Driver.ToPlay(game);
             Driver.Press(game, "RightTrigger");
             Driver.Press(game, "RightThumbstickRight");
             Assert.Equal("\"Moves 0001\" Black", Driver.Panel("Moves"));
